@@ -1,0 +1,36 @@
+namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import {
+    using System;
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+    [System.SerializableAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class ReferenceDataTypeImpl {
+        private RelationshipEndPointImport targetEndPointField;
+
+        private string subDataTypeField;
+
+        /// <remarks/>
+        public RelationshipEndPointImport TargetEndPoint {
+            get {
+                return this.targetEndPointField;
+            }
+            set {
+                this.targetEndPointField = value;
+            }
+        }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string SubDataType {
+            get {
+                return this.subDataTypeField;
+            }
+            set {
+                this.subDataTypeField = value;
+            }
+        }
+    }
+}
