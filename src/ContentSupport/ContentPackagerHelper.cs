@@ -24,7 +24,7 @@ namespace TELVEVIO.InfoPlatform.Core.ContentSupport
         internal const string c_RootTypePackageFolderName = "TypePackages";
 
         private const string c_NsPrefix = "InstancePackageNamespace";
-        private const string c_SchemaNamespace = "http://www.talrovan.com/schema/2005/11/talrovan/import";
+        private const string c_SchemaNamespace = "http://www.platform.example/schema/2005/11/platform/import";
 
         /// <summary>
         /// Returns a list containing the relevent information about the packages in

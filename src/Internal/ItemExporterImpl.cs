@@ -16,7 +16,7 @@ namespace TELVEVIO.InfoPlatform.Core.Internal
         private string m_PackageFolderPath;
 
 
-        internal TypePackageInfo[] Export(IEnumerable<IItem> items, string packageFilePath, ImportDirective importDirective)
+        internal TypePackageInfo[] Export(IEnumerable<IItem> items, string packageFilePath, Xml.Internal.ImportExport.ImportDirective importDirective)
         {
             string packageFolderPath = Path.GetDirectoryName(packageFilePath);
             // An empty folder path means the package sits in the current directory, so there is

@@ -6,7 +6,6 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
     using System.IO.Packaging;
     using System.Linq;
     using TELVEVIO.InfoPlatform.Core.ContentSupport;
-    using TELVEVIO.InfoPlatform.Core.ExceptionSupport;
     using TELVEVIO.InfoPlatform.Core.Namespace;
     using TELVEVIO.InfoPlatform.Core.Utility;
     /// <summary>
@@ -225,7 +224,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
                     ImportFile importFile = new ImportFile(fileInfo.Extension);
                     // ContentType decides the folder: item type files go to TypePackages and all
                     // other files go to InstancePackage.
-                    string subDirPath = Path.Combine((importFile.ContentType == ContentImportExportType.ItemType) ? c_RootTypePackageFolderName : c_RootInstancePackageFolderName, fileInfo.Name);
+                    string subDirPath = Path.Combine((importFile.ContentType == ContentType.itpx) ? c_RootTypePackageFolderName : c_RootInstancePackageFolderName, fileInfo.Name);
                     
                     AddFile(zipPackage, subDirPath, importFile.MimeType, fileInfo.FullName, false);
                 }

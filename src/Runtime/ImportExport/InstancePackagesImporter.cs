@@ -7,6 +7,8 @@ using TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport;
 
 namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 {
+    using ImportDirective = TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport.ImportDirective;
+
     internal class InstancePackagesImporter
     {
         /// <summary>

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Security;
 
-using TELVEVIO.InfoPlatform.Core.AssemblyHelpers;
 using TELVEVIO.InfoPlatform.Core.Collections;
 using TELVEVIO.InfoPlatform.Core.Conversion;
 using TELVEVIO.InfoPlatform.Core.Extensibility;
@@ -19,6 +18,8 @@ using TELVEVIO.InfoPlatform.Core.Xml.MetadataModel;
 
 namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 {
+    using ImportDirective = TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport.ImportDirective;
+
     public class ItemImporterImpl
     {
         #region Private Classes

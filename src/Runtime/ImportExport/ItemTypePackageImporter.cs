@@ -1,4 +1,3 @@
-using TELVEVIO.InfoPlatform.Core.Errors;
 using TELVEVIO.InfoPlatform.Core.Interface;
 using TELVEVIO.InfoPlatform.Core.Namespace;
 using TELVEVIO.InfoPlatform.Core.Properties;

@@ -314,6 +314,23 @@ namespace TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport
     {
     }
 
+    /// <summary>
+    /// The repository item of that name, or null; a shortcut is followed.
+    /// </summary>
+    public static IItem GetInstance(string fqn)
+    {
+      return GetInstance(fqn, true);
+    }
+
+    /// <summary>
+    /// The repository item of that name, or null; a shortcut at the end is followed only when
+    /// resolveShortcut is true.
+    /// </summary>
+    public static IItem GetInstance(string fqn, bool resolveShortcut)
+    {
+      return global::TELVEVIO.InfoPlatform.Core.Internal.NameResolver.GetItem(fqn, resolveShortcut);
+    }
+
     internal Item(
         IItem itemToExport,
         UniqueIdProvider uniqueIdProvider,
@@ -509,6 +526,14 @@ namespace TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport
   public abstract class Property
   {
     private string nameField;
+
+    /// <summary>
+    /// The repository property of that name, or null.
+    /// </summary>
+    public static IProperty GetProperty(string fqn)
+    {
+      return global::TELVEVIO.InfoPlatform.Core.Internal.NameResolver.GetProperty(fqn);
+    }
 
     /// <remarks/>
     [XmlAttribute()]

@@ -4,6 +4,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import {
     using System.Xml.Schema;
     using System.ComponentModel;
     using System.Collections.Generic;
+    using TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport;
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]

@@ -112,7 +112,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import {
             this.DataType = new DataType(parameter.DataType);
             this.DefaultValue = parameter.DefaultValue != null ? parameter.DefaultValue.ToString() : null;
             this.Description = parameter.Description;
-            this.Direction = parameter.Direction;
+            this.Direction = (ParameterDirection)parameter.Direction;
             this.DisplayName = parameter.DisplayName;
             this.Name = parameter.Name;
         }

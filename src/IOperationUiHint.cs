@@ -1,0 +1,10 @@
+namespace TELVEVIO.InfoPlatform.Core
+{
+    /// <summary>
+    /// How an operation is shown.
+    /// </summary>
+    public interface IOperationUiHint
+    {
+        bool IsHidden { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TELVEVIO.InfoPlatform.Core
+{
+    /// <summary>
+    /// The String data type.
+    /// </summary>
+    public interface IStringDataType : IDataType
+    {
+    }
+}

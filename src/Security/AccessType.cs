@@ -1,0 +1,11 @@
+namespace TELVEVIO.InfoPlatform.Core.Security
+{
+    /// <summary>
+    /// Whether an access control entry grants or revokes an access.
+    /// </summary>
+    public enum AccessType
+    {
+        Grant,
+        Revoke
+    }
+}
