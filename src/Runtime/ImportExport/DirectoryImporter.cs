@@ -173,7 +173,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
                     FileHandler importFileHandler = null;
                     FileHandler instancePackageHandler = importer.Import;
                     
-                    cpIExporter = new ContentImportExporter();
+                    cpIExporter = new ContentImportExporter() { ImportedTopLevelFqns = importer.ImportResultInfo.ImportedTopLevelFqns };
                     cpIExporter.ImportSucceeded += this.HandlingFilesSucceeded;
                     cpIExporter.ImportFailed += this.HandlingFilesFailed;
                     // Content packages are handled one file at a time, and each reports success or

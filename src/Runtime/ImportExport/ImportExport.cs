@@ -25,6 +25,10 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
         internal static bool IsContentPackage(FileInfo file) {
             return file.Extension.Equals(".icp", StringComparison.OrdinalIgnoreCase);
         }
+        /// <summary>
+        /// Where given, the import-folder entry point adds the top-level names it imported.
+        /// </summary>
+        internal List<string> ImportedTopLevelFqns;
         internal event DirectoryImporter.FilesProcessedHandler ImportSucceeded;
         internal event DirectoryImporter.FilesProcessedHandler ImportFailed;
         internal byte[] ExportContentPackage(string[] fqns, ImportDirective importDirective, bool includeSecurity, bool sealPackages) {
@@ -107,8 +111,8 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
             File.Delete(tempFilePath);
             return zipFileBytes;
         }
-        private void ImportContentPackage(byte[] content) {
-            ImportContentPackage(content, false);
+        private string[] ImportContentPackage(byte[] content) {
+            return ImportContentPackage(content, false);
         }
         /// <summary>
         /// Type packages must be imported before any instance folder, because instance content
@@ -151,7 +155,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
                     contentPackageFile};
             try {
                 byte[] content = File.ReadAllBytes(contentPackageFile.FullName);
-                ImportContentPackage(content);
+                ImportedTopLevelFqns?.AddRange(ImportContentPackage(content));
                 if ((ImportSucceeded != null)) {
                     ImportSucceeded(this, potentialfiles);
                 }

@@ -948,8 +948,20 @@ xmlItem.Name, m_IipName, m_resourceDirectory, (m_currentParent as IFullyQualifie
 
         
 
+        /// <summary>
+        /// Every type package the item package lists must be in the repository, at its version or
+        /// a later one.
+        /// </summary>
         private void CheckRequiredTypePackages()
         {
+            foreach (TypePackageInfo requiredPackage in IIP.RequiredTypePackages ?? new TypePackageInfo[0])
+            {
+                IItem package = Item.GetInstance(FQN.AppendNamePart("TypeSystem.Packages", requiredPackage.Name));
+                if (package == null || (int)package["Version"] < requiredPackage.Version)
+                {
+                    throw new ImportException(String.Format(CultureInfo.InvariantCulture, "The item package '{0}' requires version {1} of the type package '{2}', which the repository does not hold.", m_IipName, requiredPackage.Version, requiredPackage.Name));
+                }
+            }
         }
 
         private byte[] DoGetMimePropertyData(string resourceName)

@@ -105,7 +105,7 @@ namespace TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport
                                Name = propertyType.Name,
                                Value = propertyType.IsVolatile
                                            ? propertyType.DataType.CanonicalDefaultValue
-                                           : m_Item[propertyType.Name].ToString()
+                                           : m_Item[propertyType.Name]?.ToString()
                            };
 
             m_Properties.Add(prop);
