@@ -113,6 +113,11 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 		}
 		public override void Visit(MimeProp property)
 		{
+			// A binary value without a file path (null or volatile when exported) has no file.
+			if (string.IsNullOrEmpty(property.FilePath))
+			{
+				return;
+			}
 			string filePath = GetPackageFilePath(property.FilePath);
 			Add(new FileInfo(filePath));
 		}
