@@ -30,6 +30,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Cache
 
         static TypeRepository()
         {
+            // The constructor publishes itself as Instance first, so the built-in types it makes reach it.
             new TypeRepository();
         }
 
