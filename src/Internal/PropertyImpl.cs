@@ -46,7 +46,8 @@ namespace TELVEVIO.InfoPlatform.Core.Internal
                 {
                     return m_Value;
                 }
-                return PropertyType.DefaultValue != null ? PropertyType.ConvertValue(PropertyType.DefaultValue) : PropertyType.CanonicalDefaultValue;
+                PropertyTypeImpl propertyType = PropertyType;
+                return propertyType.DefaultValue != null ? propertyType.ConvertValue(propertyType.DefaultValue) : propertyType.CanonicalDefaultValue;
             }
         }
 
