@@ -120,6 +120,32 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
         }
 
         [Fact]
+        public void MergeRestoresTheOrderAndOverwriteKeepsMembersListedByName()
+        {
+            AllKinds.Ensure();
+            IItemType part = ItemType.Get(AllKinds.Part);
+            IItem linked = Property.GetProperty("").CreateItem(part, "T13Linked");
+            IItem car = Property.GetProperty("").CreateItem(ItemType.Get(AllKinds.Thing), "T13Car");
+            var wheels = (ICollectionProperty)car.Properties["Children"];
+            var bag = (ICollectionProperty)car.Properties["Bag"];
+            foreach (string wheel in new[] { "FL", "FR", "RL", "RR" })
+            {
+                wheels.CreateItem(part, wheel);
+            }
+            bag.TargetItems.Add(linked);
+            byte[] content = ContentPackageImportExporter.Export(new[] { "T13Car" }, ImportDirective.Merge);
+            wheels.TargetItems["FR"].Delete();
+            wheels.CreateItem(part, "Extra");
+
+            ContentPackageImportExporter.Import(content, ImportDirective.Merge);
+            Assert.Equal(new[] { "FL", "FR", "RL", "RR", "Extra" }, wheels.TargetItems.Select(member => member.Name));
+
+            ContentPackageImportExporter.Import(content, ImportDirective.Overwrite);
+            Assert.Equal(new[] { "FL", "FR", "RL", "RR" }, wheels.TargetItems.Select(member => member.Name));
+            Assert.Equal(new[] { "T13Linked" }, bag.TargetItems.Select(member => member.Name));
+        }
+
+        [Fact]
         public void ExportRefusesUnresolvedNamesAndTopLevelShortcuts()
         {
             Packages.ImportSimpleType("T3Short");

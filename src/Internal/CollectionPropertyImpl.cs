@@ -65,9 +65,13 @@ namespace TELVEVIO.InfoPlatform.Core.Internal
             Change(() => m_Members.Remove(MemberOf(item)));
         }
 
+        /// <summary>
+        /// Puts the item at the index, whether or not the list holds it at that moment: an item
+        /// owned elsewhere that the list does not hold comes in as a new shortcut.
+        /// </summary>
         internal void Move(ItemImpl item, int index)
         {
-            ItemImpl member = MemberOf(item);
+            ItemImpl member = MemberOf(item) ?? (item.ParentProperty == this ? item : (ItemImpl)CreateShortcut(item.PhysicalFqn));
             Change(() =>
             {
                 m_Members.Remove(member);

@@ -801,14 +801,13 @@ xmlItem.Name, m_IipName, m_resourceDirectory, (m_currentParent as IFullyQualifie
                                     m_currentParent.CreateItem(WellKnownItemTypes.Shortcut, name, null, null,
                                         new NamedValueBag { { "TargetFqn", fqn } });
                                 }
-
+                                validCollectionItemsInIip.Add(fqn);
                             }
                         }
 
-                        // Under Overwrite, collection targets not imported as nested items are
-                        // removed: items owned by this collection are deleted, items owned
-                        // elsewhere are only unlinked. Shortcut targets added by name are not in
-                        // the kept set either.
+                        // Under Overwrite, collection targets the package does not list, nested or
+                        // by name, are removed: items owned by this collection are deleted, items
+                        // owned elsewhere are only unlinked.
                         if (RemoveItemsNotInTheIIP && m_currentParent.Item != null)
                         {
                             var existingChildItems = target.TargetItems;
