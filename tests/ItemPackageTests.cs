@@ -87,6 +87,11 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
             ImportSimpleType("T8Pkg");
             Assert.True(TypeRepository.Instance.Import(Stream(needsMissing)));
             Assert.NotNull(Item.GetInstance("T8Item"));
+
+            ImportSimpleType("T8Three", 3);
+            string third = TopItem("T8Third", "TypeSystem.ItemTypes.T8ThreeDoc");
+            Assert.False(TypeRepository.Instance.Import(Stream(ItemPackage(third, "", "<RequiredTypePackages><TypePackage Name=\"T8Three\" Version=\"4\"/></RequiredTypePackages>"))));
+            Assert.True(TypeRepository.Instance.Import(Stream(ItemPackage(third, "", "<RequiredTypePackages><TypePackage Name=\"T8Three\" Version=\"3\"/></RequiredTypePackages>"))));
         }
 
         [Fact]

@@ -30,17 +30,17 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
             return $"<ItemType Name=\"{name}\" DisplayName=\"{name} type\" Description=\"About {name}\"><Properties>{properties}</Properties>{more}</ItemType>";
         }
 
-        internal static string TypePackage(string name, string itemTypes, string enumTypes = "", string mimeTypes = "")
+        internal static string TypePackage(string name, string itemTypes, string enumTypes = "", string mimeTypes = "", int version = 1)
         {
-            return $"<PackageImport Name=\"{name}\" Version=\"1\"><ItemTypes>{itemTypes}</ItemTypes><EnumTypes>{enumTypes}</EnumTypes><MimeTypes>{mimeTypes}</MimeTypes></PackageImport>";
+            return $"<PackageImport Name=\"{name}\" Version=\"{version}\"><ItemTypes>{itemTypes}</ItemTypes><EnumTypes>{enumTypes}</EnumTypes><MimeTypes>{mimeTypes}</MimeTypes></PackageImport>";
         }
 
         /// <summary>
         /// A package with one type, Name + "Doc", that has a String property Title.
         /// </summary>
-        internal static void ImportSimpleType(string packageName)
+        internal static void ImportSimpleType(string packageName, int version = 1)
         {
-            Assert.True(TypeRepository.Instance.ImportItpx(new[] { Stream(TypePackage(packageName, ItemType(packageName + "Doc", Simple("Title", "String")))) }));
+            Assert.True(TypeRepository.Instance.ImportItpx(new[] { Stream(TypePackage(packageName, ItemType(packageName + "Doc", Simple("Title", "String")), version: version)) }));
         }
 
         internal static string TopItem(string name, string itemType, string properties = "", string parentPropertyFqn = "")

@@ -45,6 +45,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 						// as a successful import.
 						if (Item.GetInstance(packageFqn) == null)
 						{
+							TypeRepository.Instance.Package(package.Name)["Version"] = package.Version;
 							// Enum types are created before item types so that enum property
 							// shortcuts created later can point at them.
 							CreateEnumTypes(package.EnumTypes, package.Name);
