@@ -25,7 +25,7 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
                     + Simple("Big", "Int64") + Simple("Ratio", "Single") + Simple("Amount", "Double") + Simple("When", "DateTime")
                     + Simple("Span", "TimeSpan", "DefaultValue=\"01:00:00\"") + Simple("Anything", "Any") + Simple("Scratch", "Int32", "IsVolatile=\"true\"")
                     + "<PropertyType Name=\"Fixed\" DefaultValue=\"fixed\"><DataType><SimpleValue SubDataType=\"String\"/></DataType><AccessRights IsWriteable=\"false\"/></PropertyType>"
-                    + "<PropertyType Name=\"Blob\"><DataType><Mime SubDataType=\"TypeSystem.MimeTypes.text/all\"/></DataType><AccessRights IsWriteable=\"true\"/></PropertyType>"
+                    + "<PropertyType Name=\"Blob\"><DataType><Mime SubDataType=\"text/all\"/></DataType><AccessRights IsWriteable=\"true\"/></PropertyType>"
                     + "<PropertyType Name=\"Shade\" DefaultValue=\"Green\"><DataType><Enum SubDataType=\"TypeSystem.Packages.AllPkg.EnumTypes.Color\"/></DataType><AccessRights IsWriteable=\"true\"/></PropertyType>"
                     + Relation("Part", "Reference", Part) + Relation("Link", "Reference", Part, "IsComposite=\"false\" IsRequired=\"true\"")
                     + Relation("Children", "Collection", Part, "IsOrdered=\"true\"") + Relation("Bag", "Collection", Part);

@@ -56,12 +56,23 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
         public void RoundTripKeepsEveryKindOfValue()
         {
             NewThing("T3Round");
-            byte[] content = ContentPackageImportExporter.Export(new[] { "T3Round" }, ImportDirective.FailOnExisting);
-            Item.GetInstance("T3Round").Delete();
-            Assert.Null(Item.GetInstance("T3Round"));
+            string temp = FolderImportTests.NewFolder();
+            string machineTemp = Environment.GetEnvironmentVariable("TMPDIR");
+            Environment.SetEnvironmentVariable("TMPDIR", temp);
+            try
+            {
+                byte[] content = ContentPackageImportExporter.Export(new[] { "T3Round" }, ImportDirective.FailOnExisting);
+                Item.GetInstance("T3Round").Delete();
+                Assert.Null(Item.GetInstance("T3Round"));
 
-            Assert.Equal(new[] { "T3Round" }, ContentPackageImportExporter.Import(content, ImportDirective.FailOnExisting));
+                Assert.Equal(new[] { "T3Round" }, ContentPackageImportExporter.Import(content, ImportDirective.FailOnExisting));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TMPDIR", machineTemp);
+            }
             AssertThing("T3Round");
+            Assert.Empty(Directory.GetFileSystemEntries(temp));
         }
 
         [Fact]

@@ -36,9 +36,11 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
         public void SecurityAppliesItemAclsAndAFailedPackageStays()
         {
             ImportSimpleType("T5Sec");
+            IItem existing = Property.GetProperty("").CreateItem(ItemType.Get("TypeSystem.ItemTypes.T5SecDoc"), "T5Existing");
             string folder = NewFolder();
             string items = "<Item Name=\"T5Secured\" ItemType=\"TypeSystem.ItemTypes.T5SecDoc\" ParentPropertyFQN=\"\"><ItemACL><RoleACE RoleName=\"Editors\" Permissions=\"YNYN\"/></ItemACL><Properties/></Item>"
-                + TopItem("T5Open", "TypeSystem.ItemTypes.T5SecDoc");
+                + TopItem("T5Open", "TypeSystem.ItemTypes.T5SecDoc")
+                + "<Item Name=\"T5Existing\" ItemType=\"TypeSystem.ItemTypes.T5SecDoc\" ParentPropertyFQN=\"\"><ItemACL><RoleACE RoleName=\"Editors\" Permissions=\"YYYY\"/></ItemACL><Properties/></Item>";
             File.WriteAllText(Path.Combine(folder, "01.iip"), ItemPackage(items));
             File.WriteAllText(Path.Combine(folder, "02.iip"), ItemPackage(TopItem("T5Bad", "TypeSystem.ItemTypes.T5Missing")));
 
@@ -49,6 +51,8 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
             Assert.Equal("Editors", ace.RoleName);
             Assert.Equal(new[] { AccessType.Grant, AccessType.Revoke, AccessType.Grant, AccessType.Revoke }, ace.AccessTypes);
             Assert.True(Item.GetInstance("T5Open").Permissions.IsInherited);
+            Assert.True(existing.Permissions.IsInherited);
+            Assert.Empty(existing.Permissions.ACL);
             Assert.Equal(new[] { "02.iip" }, Directory.GetFiles(folder).Select(Path.GetFileName));
         }
 

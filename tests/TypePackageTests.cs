@@ -1,3 +1,5 @@
+using System.Text;
+using System.Xml.Serialization;
 using TELVEVIO.InfoPlatform.Core.Interface;
 using TELVEVIO.InfoPlatform.Core.Runtime.Cache;
 using TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport;
@@ -57,6 +59,22 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
             Assert.Equal(new object[] { true, 42, TimeSpan.FromHours(1), "fixed", "Green", "" },
                 new[] { item["Flag"], item["Count"], item["Span"], item["Fixed"], ((IEnumValue)item["Shade"]).Name, item["Label"] });
             Assert.Throws<InvalidOperationException>(() => item["Fixed"] = "changed");
+        }
+
+        [Fact]
+        public void PackageWithoutEnumTypesComesBackThroughItsExport()
+        {
+            AllKinds.Ensure();
+            Item.GetInstance("TypeSystem").Properties["Images"].CreateItem(ItemType.Get("TypeSystem.ItemTypes.Image"), "T18Icon");
+            string doc = ItemType("T18Doc", "<PropertyType Name=\"Blob\"><DataType><Mime SubDataType=\"text/all\"/></DataType><AccessRights IsWriteable=\"true\"/></PropertyType>", "<TypeImages><TypeImage Name=\"T18Icon\"/></TypeImages>");
+            Assert.True(TypeRepository.Instance.ImportItpx(new[] { Stream($"<PackageImport Name=\"T18Pkg\" Version=\"1\"><ItemTypes>{doc}</ItemTypes></PackageImport>") }));
+
+            var exported = new MemoryStream();
+            new XmlSerializer(typeof(Runtime.Xml.Internal.Import.PackageImport)).Serialize(exported, new Runtime.Xml.Internal.Import.PackageImport((IPackage)Item.GetInstance("TypeSystem.Packages.T18Pkg")));
+            string text = Encoding.UTF8.GetString(exported.ToArray());
+            Assert.Contains("ImageUse=\"Unselected\"", text);
+            Assert.True(TypeRepository.Instance.ImportItpx(new[] { Stream(text.Replace("\"T18Pkg\"", "\"T18Copy\"").Replace("\"T18Doc\"", "\"T18CopyDoc\"")) }));
+            Assert.Equal("all", ((IMimeDataType)ItemType.Get("TypeSystem.ItemTypes.T18CopyDoc").PropertyTypes["Blob"].DataType).MimeType.Extension);
         }
 
         [Fact]

@@ -165,6 +165,9 @@ namespace TELVEVIO.InfoPlatform.Core.ContentSupport
                     packageVersion,
                     instanceFolders.ToString());
             }
+
+            // The unzipped copies are not needed once the merged package is written.
+            contentDirectories.ForEach(contentDirectory => Directory.Delete(contentDirectory, true));
         }
 
         // Copies the specified directory to a zip package at the specified path.

@@ -40,31 +40,35 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
                                 currentIdentityName});
                 }
             }
-            // Each requested name becomes zero or more items; the checks below index fqns by item
-            // position, so they assume each name yields one item in order.
+            // Each requested name becomes zero or more items; itemFqns holds, at each item's
+            // position, the name that the item came from.
             INsElementInfo[] nsElementInfos = NamespaceProvider.Instance.ResolveFQNs(fqns);
-            List<IItem> items = ResolveToItems(nsElementInfos);
+            List<string> itemFqns = new List<string>();
+            List<IItem> items = ResolveToItems(nsElementInfos, fqns, itemFqns);
             int index = 0;
             foreach (IItem item in items) {
                 if ((item == null)) {
-                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The fully qualified item name \'{0}\' could not be resolved.", (object)fqns[index]));
+                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The fully qualified item name \'{0}\' could not be resolved.", (object)itemFqns[index]));
                 }
                 // A physical FQN that differs from the item's own name marks a shortcut. Shortcuts
                 // at the top level are rejected rather than exported.
                 if ((!string.Equals(item.FullyQualifiedName, item.PhysicalFqn, StringComparison.OrdinalIgnoreCase))) {
-                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The fully qualified item name \'{0}\' is a shortcut, root level shortcuts cannot be exported.", (object)fqns[index]));
+                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The fully qualified item name \'{0}\' is a shortcut, root level shortcuts cannot be exported.", (object)itemFqns[index]));
                 }
                 index++;
             }
             
             // Everything is written into a fresh GUID-named temp folder, zipped, and then the
-            // folder is deleted. If an earlier step throws, the folder is left behind.
+            // folder is deleted, also when a step throws.
             string tempPath = GetUniqueTempPath();
             string instancePackageFileName = Path.Combine(tempPath, c_InstancePackageFileName);
-            ItemExporter.Export(items, instancePackageFileName, MapDirectiveValues(importDirective));
-            byte[] zipStream = GetZipStream(tempPath);
-            Directory.Delete(tempPath, true);
-            return zipStream;
+            try {
+                ItemExporter.Export(items, instancePackageFileName, MapDirectiveValues(importDirective));
+                return GetZipStream(tempPath);
+            }
+            finally {
+                Directory.Delete(tempPath, true);
+            }
         }
         /// <summary>
         /// Translates the public directive into the XML schema's directive. Any value not listed
@@ -91,11 +95,12 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
             }
             return TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport.ImportDirective.FailOnExisting;
         }
-        private static List<IItem> ResolveToItems(INsElementInfo[] nsElementInfos) {
+        private static List<IItem> ResolveToItems(INsElementInfo[] nsElementInfos, string[] fqns, List<string> itemFqns) {
             List<IItem> items = new List<IItem>();
             ItemCollector itemCollector = new ItemCollector();
-            foreach (INsElementInfo nsElementInfo in nsElementInfos) {
-                itemCollector.CollectItems(nsElementInfo, items);
+            for (int i = 0; i < nsElementInfos.Length; i++) {
+                itemCollector.CollectItems(nsElementInfos[i], items);
+                itemFqns.AddRange(Enumerable.Repeat(fqns[i], items.Count - itemFqns.Count));
             }
             return items;
         }
@@ -126,16 +131,22 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
             
             List<DirectoryInfo> instanceDirs = new List<DirectoryInfo>();
             
-            foreach (DirectoryInfo subDir in contentPackageDirectory.GetDirectories()) {
-                if ((subDir.Name == c_RootTypePackageFolderName)) {
-                    DirectoryImporter dirImp = new DirectoryImporter(subDir.FullName);
-                    dirImp.Import(true, includeSecurity);
+            // The extracted folder is deleted once the import ends, whether it succeeded or not.
+            try {
+                foreach (DirectoryInfo subDir in contentPackageDirectory.GetDirectories()) {
+                    if ((subDir.Name == c_RootTypePackageFolderName)) {
+                        DirectoryImporter dirImp = new DirectoryImporter(subDir.FullName);
+                        dirImp.Import(true, includeSecurity);
+                    }
+                    else {
+                        instanceDirs.Add(subDir);
+                    }
                 }
-                else {
-                    instanceDirs.Add(subDir);
-                }
+                return ImportInstancePackages(contentPackageDirectory.FullName, instanceDirs, includeSecurity);
             }
-            return ImportInstancePackages(contentPackageDirectory.FullName, instanceDirs, includeSecurity);
+            finally {
+                contentPackageDirectory.Delete(true);
+            }
         }
         /// <summary>
         /// Sets the directive for this instance and every later import on it; it is never reset

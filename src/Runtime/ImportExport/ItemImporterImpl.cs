@@ -206,10 +206,12 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
                                 if (item.Name.Equals("Description"))
                                 {
                                     description = prop.Value;
+                                    continue;
                                 }
                                 else if (item.Name.Equals("DisplayName"))
                                 {
                                     displayName = prop.Value;
+                                    continue;
                                 }
                             }
                             else if (m_PropertyType.IsVolatile)
@@ -596,7 +598,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
             {
                 xmlItem.AssociatedItem = item;
                 // Only Merge and Overwrite update existing items; with AddNewItems alone an
-                // existing item is left untouched and returned as is.
+                // existing item is left untouched, with all it holds, and null is returned.
                 if (AddNewItems && UpdateExistingItems)
                 {
                     // Check if this item is the same type (Fall back to Exact item type match only if that fails).
@@ -635,6 +637,10 @@ item.ItemType.Name, MapToUIName(importDirective));
 "The item {0} in import file '{2}\\{1}' already exists in the VantagePoint model at this location:\r\n\r\n    '{3}'.\r\n\r\nThe selected import method '{4}' cannot be used to import this item.\r\n\r\nPlease select a different import option to retry importing the package",
 xmlItem.Name, m_IipName, m_resourceDirectory, (m_currentParent as IFullyQualifiedNamed).FullyQualifiedName, MapToUIName(importDirective));
                     throw new IllegalItemAdditionImportException(failureMessage);
+                }
+                else
+                {
+                    return null;
                 }
             }
             else
@@ -968,7 +974,7 @@ xmlItem.Name, m_IipName, m_resourceDirectory, (m_currentParent as IFullyQualifie
             // The resource name is combined with the resource directory and normalized, then must
             // stay under that directory; a name with ".." segments or a rooted path resolves
             // elsewhere and is rejected with an ImportException before any file is opened.
-            var fileName = Path.GetFullPath(Path.Combine(m_resourceDirectory, resourceName));
+            var fileName = Path.GetFullPath(Path.Combine(m_resourceDirectory ?? string.Empty, resourceName));
             // An empty or null resource directory is treated as the current working directory.
             var baseDirectory = Path.GetFullPath(string.IsNullOrEmpty(m_resourceDirectory) ? "." : m_resourceDirectory);
             // The separator is appended so the prefix test matches whole directory names only:

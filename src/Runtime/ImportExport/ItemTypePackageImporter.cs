@@ -75,8 +75,8 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 
 		private void CreateEnumTypes(EnumTypeImport[] enumTypeImports, string packageName)
 		{
-			// Unlike mime types, a null array is not checked for here and throws.
-			foreach (EnumTypeImport enumTypeImport in enumTypeImports)
+			// A package without an EnumTypes element has a null array and creates no enum types.
+			foreach (EnumTypeImport enumTypeImport in enumTypeImports ?? new EnumTypeImport[0])
 			{
 				IEnumType createdEnumType = TypeRepository.Instance.CreateEnumType(enumTypeImport.Name, packageName);
 				IItem item = Item.GetInstance(createdEnumType.PhysicalFqn);
@@ -280,9 +280,9 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 					propertyType = itemType.CreatePropertyType<IMimePropertyType>(prop.Name);
 					string subDataType = ((MimeDataTypeImpl)prop.DataType.Item).SubDataType;
 					IItem item = Item.GetInstance(FQN.AppendNameParts(itemType.PhysicalFqn, new string[] { "Properties", prop.Name, "MimeType" }), false);
-					// Unlike mime parameters, the subtype is stored as given, without prefixing
-					// "TypeSystem.MimeTypes".
-					item["TargetFqn"] = subDataType;
+					// As for mime parameters, the subtype is the mime type's name under
+					// "TypeSystem.MimeTypes", which is what the exporter writes.
+					item["TargetFqn"] = FQN.AppendNamePart("TypeSystem.MimeTypes", subDataType);
 				}
 				else
 				{

@@ -72,6 +72,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import {
 
         public TypeImageImport(ITypeImage typeImage) {
             this.ImageUse = typeImage.ImageUse;
+            this.ImageUseSpecified = true;
             this.IsDefaultIcon = typeImage.IsDefault;
             this.Name = typeImage.NamedImage != null ? typeImage.NamedImage.Name : null;
         }
