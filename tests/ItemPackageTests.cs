@@ -116,7 +116,7 @@ namespace TELVEVIO.InfoPlatform.Core.Tests
             Assert.Equal(new[] { "AllPart" }, thing.Implements);
             Assert.Equal("Children", thing.DefaultProperty);
             PropertyTypeImport count = thing.Properties.Single(property => property.Name == "Count");
-            Assert.Equal(SimpleSubType.Int32, ((SimpleDataTypeImplV)count.DataType.Item).SubDataType);
+            Assert.Equal(SimpleSubType.Int32, ((SimpleDataTypeImpl)count.DataType.Item).SubDataType);
             Assert.Equal("42", count.DefaultValue);
             Assert.False(thing.Properties.Single(property => property.Name == "Fixed").AccessRights.IsWriteable);
             PropertyTypeImport shade = thing.Properties.Single(property => property.Name == "Shade");

@@ -190,9 +190,9 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 					defaultValue = prop.DefaultValue;
 				}
 
-				if (subType == typeof(SimpleDataTypeImplV))
+				if (subType == typeof(SimpleDataTypeImpl))
 				{
-					SimpleSubType dataType = ((SimpleDataTypeImplV)prop.DataType.Item).SubDataType;
+					SimpleSubType dataType = ((SimpleDataTypeImpl)prop.DataType.Item).SubDataType;
 
 					switch (dataType)
 					{
@@ -237,7 +237,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 							break;
 						default:
 							// A simple subtype not listed above stops the whole import.
-							throw new ApplicationException(String.Format(CultureInfo.InvariantCulture, "Unknown simple data type {0}", ((SimpleDataTypeImplV)prop.DataType.Item).SubDataType));
+							throw new ApplicationException(String.Format(CultureInfo.InvariantCulture, "Unknown simple data type {0}", ((SimpleDataTypeImpl)prop.DataType.Item).SubDataType));
 					}
 				}
 				else if (subType == typeof(ReferenceDataTypeImpl))
@@ -332,9 +332,9 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 						defaultValue = parameter.DefaultValue;
 					}
 
-					if (subType == typeof(SimpleDataTypeImplV))
+					if (subType == typeof(SimpleDataTypeImpl))
 					{
-						SimpleSubType dataType = ((SimpleDataTypeImplV)parameter.DataType.Item).SubDataType;
+						SimpleSubType dataType = ((SimpleDataTypeImpl)parameter.DataType.Item).SubDataType;
 
 						switch (dataType)
 						{
@@ -379,7 +379,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 								break;
 
 							default:
-								throw new ApplicationException(String.Format(CultureInfo.InvariantCulture, "Unknown simple data type {0}", ((SimpleDataTypeImplV)parameter.DataType.Item).SubDataType));
+								throw new ApplicationException(String.Format(CultureInfo.InvariantCulture, "Unknown simple data type {0}", ((SimpleDataTypeImpl)parameter.DataType.Item).SubDataType));
 						}
 					}
 					else if (subType == typeof(ReferenceDataTypeImpl))

@@ -1,5 +1,3 @@
-using TELVEVIO.InfoPlatform.Core.Collections;
-
 namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 {
     /// <summary>

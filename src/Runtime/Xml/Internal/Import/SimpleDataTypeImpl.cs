@@ -7,7 +7,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
     [System.SerializableAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public class SimpleDataTypeImplV {
+    public class SimpleDataTypeImpl {
         private SimpleSubType subDataTypeField;
 
         /// <remarks/>

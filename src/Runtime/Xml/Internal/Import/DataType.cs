@@ -21,7 +21,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import
         {
             if (dataType is IBooleanDataType)
             {
-                var dt = new SimpleDataTypeImplV() {SubDataType = SimpleSubType.Boolean};
+                var dt = new SimpleDataTypeImpl() {SubDataType = SimpleSubType.Boolean};
                 Item = dt;
             }
             else if (dataType is IMimeDataType)
@@ -50,27 +50,27 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import
             }
             else if (dataType is IDateTimeDataType)
             {
-                var dt = new SimpleDataTypeImplV() { SubDataType = SimpleSubType.DateTime };
+                var dt = new SimpleDataTypeImpl() { SubDataType = SimpleSubType.DateTime };
                 Item = dt;
             }
             else if (dataType is IDoubleDataType)
             {
-                var dt = new SimpleDataTypeImplV() { SubDataType = SimpleSubType.Double };
+                var dt = new SimpleDataTypeImpl() { SubDataType = SimpleSubType.Double };
                 Item = dt;
             }
             else if (dataType is IInt16DataType)
             {
-                var dt = new SimpleDataTypeImplV() { SubDataType = SimpleSubType.Int16 };
+                var dt = new SimpleDataTypeImpl() { SubDataType = SimpleSubType.Int16 };
                 Item = dt;
             }
             else if (dataType is IInt32DataType)
             {
-                var dt = new SimpleDataTypeImplV() { SubDataType = SimpleSubType.Int32 };
+                var dt = new SimpleDataTypeImpl() { SubDataType = SimpleSubType.Int32 };
                 Item = dt;
             }
             else if (dataType is IInt64DataType)
             {
-                var dt = new SimpleDataTypeImplV() { SubDataType = SimpleSubType.Int64 };
+                var dt = new SimpleDataTypeImpl() { SubDataType = SimpleSubType.Int64 };
                 Item = dt;
             }
             else if (dataType is IReferenceDataType)
@@ -83,17 +83,17 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import
             }
             else if(dataType is ISingleDataType)
             {
-                var dt = new SimpleDataTypeImplV() { SubDataType = SimpleSubType.Single };
+                var dt = new SimpleDataTypeImpl() { SubDataType = SimpleSubType.Single };
                 Item = dt;
             }
             else if(dataType is IStringDataType)
             {
-                var dt = new SimpleDataTypeImplV() { SubDataType = SimpleSubType.String };
+                var dt = new SimpleDataTypeImpl() { SubDataType = SimpleSubType.String };
                 Item = dt;
             }
             else if (dataType is ITimeSpanDataType)
             {
-                var dt = new SimpleDataTypeImplV() { SubDataType = SimpleSubType.TimeSpan };
+                var dt = new SimpleDataTypeImpl() { SubDataType = SimpleSubType.TimeSpan };
                 Item = dt;
             }
         }
@@ -102,7 +102,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.Xml.Internal.Import
         [XmlElement("Enum", typeof(EnumDataTypeImpl))]
         [XmlElement("Mime", typeof(MimeDataTypeImpl))]
         [XmlElement("Reference", typeof(ReferenceDataTypeImpl))]
-        [XmlElement("SimpleValue", typeof(SimpleDataTypeImplV))]
+        [XmlElement("SimpleValue", typeof(SimpleDataTypeImpl))]
         public object Item
         {
             get { return itemField; }
