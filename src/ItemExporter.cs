@@ -60,9 +60,9 @@ namespace TELVEVIO.InfoPlatform.Core
       }
       Utility.ParameterValidator.CheckNullReference(packageFilePath, "packageFilePath");
 
-      ItemExporterImpl packageExporterImpl = new ItemExporterImpl();
+      ItemExporterImpl itemExporterImpl = new ItemExporterImpl();
       // Returns the type packages the exported items require.
-      return packageExporterImpl.Export(items, packageFilePath, importDirective);
+      return itemExporterImpl.Export(items, packageFilePath, importDirective);
     }
   }
 }

@@ -160,7 +160,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
         private ImportResultInfo ImportInstancePackagesAndRunScripts() {
             ImportResultInfo res = null;
             InstancePackagesImporter importer = null;
-            ContentImportExporter cpIExporter = null;
+            ContentImportExporter contentImportExporter = null;
             try {
                 if (this.m_ImportPackagesFolder.Exists) {
                     // The importer is built with the global directive only when one was set.
@@ -173,12 +173,12 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
                     FileHandler importFileHandler = null;
                     FileHandler instancePackageHandler = importer.Import;
                     
-                    cpIExporter = new ContentImportExporter() { ImportedTopLevelFqns = importer.ImportResultInfo.ImportedTopLevelFqns };
-                    cpIExporter.ImportSucceeded += this.HandlingFilesSucceeded;
-                    cpIExporter.ImportFailed += this.HandlingFilesFailed;
+                    contentImportExporter = new ContentImportExporter() { ImportedTopLevelFqns = importer.ImportResultInfo.ImportedTopLevelFqns };
+                    contentImportExporter.ImportSucceeded += this.HandlingFilesSucceeded;
+                    contentImportExporter.ImportFailed += this.HandlingFilesFailed;
                     // Content packages are handled one file at a time, and each reports success or
                     // failure through its own events.
-                    FileHandler contentPackageHandler = cpIExporter.ImportContentPackage;
+                    FileHandler contentPackageHandler = contentImportExporter.ImportContentPackage;
                     // Instance and content packages are merged into one list, so a name prefix
                     // decides the import order across both kinds.
                     IEnumerable<FileWithHandler> importFileWithHandlers = GetSortedImportFilesWithHandlers(this.m_ImportPackagesFolder, instancePackageHandler, contentPackageHandler, importFileHandler);

@@ -249,11 +249,11 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
             }
         }
         private static void AddManifest(Package package, string packageVersion, string rootInstancePackageFolderName) {
-            byte[] mainifestBytes = ManifestFile.GetManifest(packageVersion, rootInstancePackageFolderName);
+            byte[] manifestBytes = ManifestFile.GetManifest(packageVersion, rootInstancePackageFolderName);
             Uri uriData = new Uri("manifest.xml", UriKind.Relative);
             Uri uri = PackUriHelper.CreatePartUri(uriData);
             PackagePart packagePart = package.CreatePart(uri, c_ManifestMimeType, CompressionOption.Maximum);
-            using (MemoryStream manifestStream = new MemoryStream(mainifestBytes)) {
+            using (MemoryStream manifestStream = new MemoryStream(manifestBytes)) {
                 CopyStream(manifestStream, packagePart.GetStream());
             }
         }

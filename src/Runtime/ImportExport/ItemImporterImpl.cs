@@ -137,14 +137,14 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
                 try
                 {
                     m_XmlItem = xmlItem;
-                    var ithit = ItemType.Get(xmlItem.ItemType);
+                    var itemType = ItemType.Get(xmlItem.ItemType);
 
                     if (xmlItem.Properties == null)
                         return;
 
                     foreach (var item in xmlItem.Properties) // populate properties
                     {
-                        m_PropertyType = ithit.PropertyTypes.ContainsKey(item.Name) ? ithit.PropertyTypes[item.Name] : null;
+                        m_PropertyType = itemType.PropertyTypes.ContainsKey(item.Name) ? itemType.PropertyTypes[item.Name] : null;
                         // Properties unknown to the item type and volatile properties are skipped;
                         // only known, non-volatile ones are written.
                         if (m_PropertyType == null || m_PropertyType.IsVolatile)
@@ -185,7 +185,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
                     description = null;
                     m_NamedValueBag = new NamedValueBag();
                     m_XmlItem = xmlItem;
-                    var ithit = ItemType.Get(xmlItem.ItemType);
+                    var itemType = ItemType.Get(xmlItem.ItemType);
 
                     if (xmlItem.Properties == null)
                         return m_NamedValueBag;
@@ -194,7 +194,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
                     {
                         try
                         {
-                            m_PropertyType = ithit.PropertyTypes.ContainsKey(item.Name) ? ithit.PropertyTypes[item.Name] : null;
+                            m_PropertyType = itemType.PropertyTypes.ContainsKey(item.Name) ? itemType.PropertyTypes[item.Name] : null;
                             if (m_PropertyType == null)
                             {
 
