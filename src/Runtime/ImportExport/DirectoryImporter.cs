@@ -16,7 +16,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
         private const string c_3rdPartyContentFolderName = "3rdParty";
         private const string c_BuiltinContentFolderName = "Builtin";
         private const string c_SampleContentFolderName = "Sample";
-        private static readonly ILogger s_Log = Logging.GetLogger("ImportExport");
+        private static readonly ILogger s_Log = Logging.GetLogger(ContentImportExporter.c_ImportExportLoggerName);
         private DirectoryInfo m_ImportPackagesFolder;
         private string m_3rdPartyContentFolderPath;
         private string m_BuiltinContentFolderPath;

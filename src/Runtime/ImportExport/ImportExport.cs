@@ -110,7 +110,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
         /// </summary>
         private static byte[] GetZipStream(string targetDirectory) {
             string tempFilePath = GetUniqueTempPath();
-            tempFilePath = Path.ChangeExtension(tempFilePath, "icp");
+            tempFilePath = Path.ChangeExtension(tempFilePath, ContentPackageImportExporter.ContentPackageExtension);
             ZipDirectory(targetDirectory, AssemblyHelper.GetVersion(System.Reflection.Assembly.GetExecutingAssembly()), tempFilePath);
             byte[] zipFileBytes = File.ReadAllBytes(tempFilePath);
             File.Delete(tempFilePath);
@@ -250,7 +250,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
         }
         private static void AddManifest(Package package, string packageVersion, string rootInstancePackageFolderName) {
             byte[] manifestBytes = ManifestFile.GetManifest(packageVersion, rootInstancePackageFolderName);
-            Uri uriData = new Uri("manifest.xml", UriKind.Relative);
+            Uri uriData = new Uri(ManifestFile.c_ManifestFileName, UriKind.Relative);
             Uri uri = PackUriHelper.CreatePartUri(uriData);
             PackagePart packagePart = package.CreatePart(uri, c_ManifestMimeType, CompressionOption.Maximum);
             using (MemoryStream manifestStream = new MemoryStream(manifestBytes)) {
