@@ -48,12 +48,12 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
             int index = 0;
             foreach (IItem item in items) {
                 if ((item == null)) {
-                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The fully qualified item name \'{0}\' could not be resolved.", (object)itemFqns[index]));
+                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The fully qualified item name \'{0}\' could not be resolved.", itemFqns[index]));
                 }
                 // A physical FQN that differs from the item's own name marks a shortcut. Shortcuts
                 // at the top level are rejected rather than exported.
                 if ((!string.Equals(item.FullyQualifiedName, item.PhysicalFqn, StringComparison.OrdinalIgnoreCase))) {
-                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The fully qualified item name \'{0}\' is a shortcut, root level shortcuts cannot be exported.", (object)itemFqns[index]));
+                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The fully qualified item name \'{0}\' is a shortcut, root level shortcuts cannot be exported.", itemFqns[index]));
                 }
                 index++;
             }
@@ -225,8 +225,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport {
             // The totals are logged only after a successful commit; a failure rethrows before this
             // point.
             ImportResultInfo.Log(importedItemCount, updatedItemCount, importedTopLevelFqns);
-            string[] toReturn = importedTopLevelFqns.ToArray();
-            return toReturn;
+            return importedTopLevelFqns.ToArray();
         }
         /// <summary>
         /// Only top-level files are packed. Type files go under TypePackages and everything else

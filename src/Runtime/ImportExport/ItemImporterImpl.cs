@@ -152,10 +152,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
                         try
                         {
                             m_Property = xmlItem.AssociatedItem.Properties[item.Name];
-                            if (!m_PropertyType.IsWriteable)
-                                item.Accept(this);
-                            else
-                                item.Accept(this);
+                            item.Accept(this);
                         }
                         finally
                         {
@@ -712,8 +709,7 @@ xmlItem.Name, m_IipName, m_resourceDirectory, (m_currentParent as IFullyQualifie
 
         private static bool AddToDelayedRoleResolver(Item xmlItem)
         {
-            bool hasDelayedRolesToResolve = false;
-            return hasDelayedRolesToResolve;
+            return false;
         }
 
         /// <summary>

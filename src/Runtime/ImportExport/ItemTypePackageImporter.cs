@@ -105,7 +105,7 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 				{
 					// The returned mime type is not used further; creating it is all this step
 					// does.
-					IMimeType createdMimeType = TypeRepository.Instance.CreateMimeType(mimeTypeImport.Name, mimeTypeImport.Extension);
+					TypeRepository.Instance.CreateMimeType(mimeTypeImport.Name, mimeTypeImport.Extension);
 				}
 			}
 		}
@@ -447,7 +447,6 @@ namespace TELVEVIO.InfoPlatform.Core.Runtime.ImportExport
 							parameterType.Direction = Interface.ParameterDirection.Return;
 							break;
 					}
-					continue;
 				}
 			}
 		}

@@ -213,21 +213,19 @@ namespace TELVEVIO.InfoPlatform.Core.Xml.Internal.ImportExport
 
             if (propertyType.IsVolatile)
             {
-                var sprop = new SingleProp
+                prop = new SingleProp
                 {
                     Name = propertyType.Name,
                     Value = (float)propertyType.DataType.CanonicalDefaultValue
                 };
-                prop = sprop;
             }
             else
             {
-                var sprop = new SingleProp
+                prop = new SingleProp
                 {
                     Name = propertyType.Name,
                     Value = (float)m_Item[propertyType.Name]
                 };
-                prop = sprop;
             }
 
             m_Properties.Add(prop);
